@@ -1,0 +1,211 @@
+using System;
+using ru.torreren.cgate.message;
+using ru.torreren.cgate;
+
+namespace ru.torreren.cgate
+{
+    /// <summary>
+    /// Accessor for a two-byte unsigned field, holding 0..65535.
+    /// </summary>
+    public class ValueU2 : Value
+    {
+        public override sbyte asSByte()
+        {
+            ushort val = this.asUShort();
+            // Values of 128 and above have no sbyte form.
+            if (val <= 127)
+            {
+                return ((sbyte)val);
+            }
+            else {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override byte asByte()
+        {
+            ushort val = this.asUShort();
+            if (val <= 255)
+            {
+                return ((byte)val);
+            }
+            else {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override short asShort()
+        {
+            ushort val = this.asUShort();
+            // Values 32768..65535 have no short form and raise OverFlow.
+            if (val <= 32767)
+            {
+                return ((short)val);
+            }
+            else {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in signed short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override ushort asUShort()
+        {
+            this.setupPosition();
+            unsafe
+            {
+                return *((ushort*)this._parent.memoryStream.PositionPointer);
+            }
+        }
+        public override void set(double val)
+        {
+            this.setupPosition();
+            if (0 <= val & val <= 65535)
+            {
+                // Masking keeps the low 16 bits. 40000 is stored as the short bit pattern of
+                // -25536 and reads back as 40000 through asUShort.
+                unsafe
+                {
+                    *(short*) (this._parent.memoryStream.PositionPointer) = (short) (((uint)val) & 65535);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override void set(ulong val)
+        {
+            this.setupPosition();
+            if (val <= 65535)
+            {
+                unsafe
+                {
+                    *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override void set(long val)
+        {
+            this.setupPosition();
+            // A negative long cast to ulong becomes huge, so the single bound rejects both
+            // negatives and values above 65535.
+            if (((ulong)val) <= 65535)
+            {
+                unsafe
+                {
+                    *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override void set(uint val)
+        {
+            this.setupPosition();
+            if (val <= 65535)
+            {
+                unsafe
+                {
+                    *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override void set(int val)
+        {
+            this.setupPosition();
+            // This is the same trick through uint: -1 becomes 4294967295 and is rejected.
+            if (((uint)val) <= 65535)
+            {
+                unsafe
+                {
+                    *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        /// <summary>
+        /// Every ushort fits, so there is no check.
+        /// </summary>
+        public override void set(ushort val)
+        {
+            this.setupPosition();
+            unsafe
+            {
+                *(ushort*)(this._parent.memoryStream.PositionPointer) = val;
+            }
+        }
+        public override void set(short val)
+        {
+            this.setupPosition();
+            // Only negative values can fail.
+            if (0 <= val & val <= 65535)
+            {
+                unsafe
+                {
+                    *(ushort*)(this._parent.memoryStream.PositionPointer) = ((ushort)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        /// <summary>
+        /// A byte zero-extends into 0..255, which is valid for both short and ushort bit patterns.
+        /// </summary>
+        public override void set(byte val)
+        {
+            this.setupPosition();
+            unsafe
+            {
+                *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+            }
+        }
+        public override void set(sbyte val)
+        {
+            this.setupPosition();
+            // Only negative values can fail.
+            if (0 <= val & val <= 65535)
+            {
+                unsafe
+                {
+                    *(ushort*) (this._parent.memoryStream.PositionPointer) = ((ushort)val);
+                }
+            }
+            else
+            {
+                throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be set, value overflows unsigned short".Replace("{0}", _fielddesc.Name));
+            }
+        }
+        public override int asInt()
+        {
+            return this.asUShort();
+        }
+        public override uint asUInt()
+        {
+            return this.asUShort();
+        }
+        public override long asLong()
+        {
+            // Going through uint keeps the result in 0..65535 with no sign extension.
+            return ((uint)this.asUShort());
+        }
+        public override ulong asULong()
+        {
+            return ((uint)this.asUShort());
+        }
+        public override double asDouble()
+        {
+            return ((uint)this.asUShort());
+        }
+    }
+}
