@@ -43,7 +43,7 @@ namespace ru.torreren.cgate
             {
                 unsafe
                 {
-                    *(sbyte*)(this._parent.memoryStream.PositionPointer) = (sbyte) (((uint)val) & 255);
+                    *(sbyte*)(this._parent.memoryStream.PositionPointer) = (sbyte) (((uint)num) & 255);
                 }
             }
             else
@@ -54,7 +54,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if ((val + 128) <= 255)
+            if (val <= 127)
             {
                 unsafe
                 {

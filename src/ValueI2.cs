@@ -74,9 +74,8 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            // 32768 is added before the range test so that one comparison covers the whole short
-            // range.
-            if ((val + 32768) <= 65535)
+            // An unsigned source only needs the upper bound, 32767.
+            if (val <= 32767)
             {
                 unsafe
                 {

@@ -97,8 +97,8 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            // 2^31 is added so that one comparison against 2^32 - 1 covers the int range.
-            if ((val + 2147483648) <= 4294967295)
+            // An unsigned source only needs the upper bound, int.MaxValue.
+            if (val <= 2147483647)
             {
                 unsafe
                 {

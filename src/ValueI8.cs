@@ -127,7 +127,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if ((val + 9223372036854775808) <= (ulong.MaxValue))
+            if (val <= 9223372036854775807)
             {
                 unsafe
                 {

@@ -169,4 +169,22 @@ public class ValueTests
     {
         AssertFails(ErrorCode.NotSupported, () => Field("x4"));
     }
+
+    [Fact]
+    public void I1StoresNegativeDouble()
+    {
+        Value v = Field("i1");
+        v.set(-5.0);
+        Assert.Equal(-5, v.asSByte());
+    }
+
+    [Theory]
+    [InlineData("i1", ulong.MaxValue)]
+    [InlineData("i2", ulong.MaxValue)]
+    [InlineData("i4", ulong.MaxValue)]
+    [InlineData("i8", 9223372036854775808UL)]
+    public void SignedFieldsRefuseUnsignedOverflow(string type, ulong val)
+    {
+        AssertFails(ErrorCode.OverFlow, () => Field(type).set(val));
+    }
 }
