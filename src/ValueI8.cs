@@ -112,7 +112,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (-9223372036854775808.0D <= val & val <= 9223372036854775807)
+            if (-9223372036854775808.0D <= val & val < 9223372036854775808.0D)
             {
                 unsafe
                 {

@@ -108,7 +108,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (0 <= val & val <= 18446744073709551616.0D)
+            if (0 <= val & val < 18446744073709551616.0D)
             {
                 unsafe
                 {
