@@ -51,7 +51,7 @@ namespace ru.torreren.cgate
         public override void set(UInt64 val)
         {
             setupPosition();
-            if (val <= (UInt64)Int64.MaxValue) {
+            if (val <= Int64.MaxValue) {
                 P2TypeComposer.ComposeLongAsBCD(_parent.Writer, _fielddesc.Type, (Int64)val, 0);
             } else {
                 throw new CGateException(ErrorCode.OverFlow, String.Format("Field \"{0}\" can't be set, value overflows long", _fielddesc.Name));

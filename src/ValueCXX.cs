@@ -74,7 +74,7 @@ namespace ru.torreren.cgate
         public override DateTime asDateTime()
         {
             setupPosition();
-            return (DateTime)P2TypeParser.ParseTimeAsDate(_parent.Reader);
+            return P2TypeParser.ParseTimeAsDate(_parent.Reader);
         }
         /// <summary>
         /// Converts T value as long value
@@ -83,7 +83,7 @@ namespace ru.torreren.cgate
         public override Int64 asLong()
         {
             setupPosition();
-            return (Int64)P2TypeParser.ParseTimeAsLong(_parent.Reader);
+            return P2TypeParser.ParseTimeAsLong(_parent.Reader);
         }
         #region Set value
         /// <summary>

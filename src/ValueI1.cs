@@ -43,7 +43,7 @@ namespace ru.torreren.cgate
             {
                 unsafe
                 {
-                    *(sbyte*)(this._parent.memoryStream.PositionPointer) = (sbyte) (((uint)num) & 255);
+                    *(sbyte*)(this._parent.memoryStream.PositionPointer) = (sbyte)num;
                 }
             }
             else

@@ -79,7 +79,7 @@ namespace ru.torreren.cgate
             {
                 unsafe
                 {
-                    *(short*)(this._parent.memoryStream.PositionPointer) = (short) (((uint)val) & 65535);
+                    *(short*)(this._parent.memoryStream.PositionPointer) = (short)val;
                 }
             }
             else
@@ -168,7 +168,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                *(short*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(sbyte val)
@@ -176,7 +176,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                *(short*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override int asInt()

@@ -159,7 +159,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(int*)(this._parent.memoryStream.PositionPointer) = ((int)val);
+                *(int*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(short val)
@@ -167,7 +167,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(int*)(this._parent.memoryStream.PositionPointer) = ((int)val);
+                *(int*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(byte val)
@@ -175,7 +175,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(int*)(this._parent.memoryStream.PositionPointer) = ((int)val);
+                *(int*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(sbyte val)
@@ -183,7 +183,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(int*)(this._parent.memoryStream.PositionPointer) = ((int)val);
+                *(int*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override long asLong()

@@ -131,7 +131,7 @@ namespace ru.torreren.cgate
             {
                 unsafe
                 {
-                    *(ulong*)(this._parent.memoryStream.PositionPointer) = ((ulong)val);
+                    *(ulong*)(this._parent.memoryStream.PositionPointer) = val;
                 }
             }
             else
@@ -170,7 +170,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(ulong*)(this._parent.memoryStream.PositionPointer) = ((uint)val);
+                *(ulong*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(short val)
@@ -186,7 +186,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(ulong*)(this._parent.memoryStream.PositionPointer) = ((uint)val);
+                *(ulong*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(sbyte val)

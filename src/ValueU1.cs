@@ -186,20 +186,17 @@ namespace ru.torreren.cgate
         {
             return this.asByte();
         }
-        /// <summary>
-        /// Going through uint keeps the result non-negative, giving 0..255.
-        /// </summary>
         public override long asLong()
         {
-            return ((uint)this.asByte());
+            return this.asByte();
         }
         public override ulong asULong()
         {
-            return ((uint)this.asByte());
+            return this.asByte();
         }
         public override double asDouble()
         {
-            return ((uint)this.asByte());
+            return this.asByte();
         }
     }
 }

@@ -167,7 +167,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(short*)(this._parent.memoryStream.PositionPointer) = ((short)val);
+                *(short*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(sbyte val)
@@ -196,16 +196,15 @@ namespace ru.torreren.cgate
         }
         public override long asLong()
         {
-            // Going through uint keeps the result in 0..65535 with no sign extension.
-            return ((uint)this.asUShort());
+            return this.asUShort();
         }
         public override ulong asULong()
         {
-            return ((uint)this.asUShort());
+            return this.asUShort();
         }
         public override double asDouble()
         {
-            return ((uint)this.asUShort());
+            return this.asUShort();
         }
     }
 }

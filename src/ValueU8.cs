@@ -15,8 +15,7 @@ namespace ru.torreren.cgate
             // Values of 128 and above have no sbyte form.
             if (ulat <= 127)
             {
-                // The value is at most 127 here, so the cast through uint keeps it exactly.
-                return ((sbyte)((uint)ulat));
+                return ((sbyte)ulat);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
@@ -27,7 +26,7 @@ namespace ru.torreren.cgate
             ulong ulat = this.asULong();
             if (ulat <= 255)
             {
-                return ((byte)((uint)ulat));
+                return ((byte)ulat);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
@@ -38,7 +37,7 @@ namespace ru.torreren.cgate
             ulong ulat = this.asULong();
             if (ulat <= 32767)
             {
-                return ((short)((uint)ulat));
+                return ((short)ulat);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in signed short".Replace("{0}", _fielddesc.Name));
@@ -49,7 +48,7 @@ namespace ru.torreren.cgate
             ulong ulat = this.asULong();
             if (ulat <= 65535)
             {
-                return ((ushort)((uint)ulat));
+                return ((ushort)ulat);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in unsigned short".Replace("{0}", _fielddesc.Name));
@@ -179,7 +178,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(ulong*)(this._parent.memoryStream.PositionPointer) = ((uint)val);
+                *(ulong*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(short val)
@@ -205,7 +204,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             unsafe
             {
-                *(ulong*)(this._parent.memoryStream.PositionPointer) = ((uint)val);
+                *(ulong*)(this._parent.memoryStream.PositionPointer) = val;
             }
         }
         public override void set(sbyte val)
