@@ -93,11 +93,11 @@ namespace ru.torreren.cgate
         }
         public override ulong asULong()
         {
-            long ulat = this.asLong();
+            long val = this.asLong();
             // The sign test decides this, because every non-negative long fits a ulong.
-            if (0 <= ulat & ((ulong)ulat) <= ulong.MaxValue)
+            if (0 <= val & ((ulong)val) <= ulong.MaxValue)
             {
-                return ((ulong)ulat);
+                return ((ulong)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in unsigned long".Replace("{0}", _fielddesc.Name));

@@ -11,11 +11,11 @@ namespace ru.torreren.cgate
     {
         public override sbyte asSByte()
         {
-            ulong ulat = this.asULong();
+            ulong val = this.asULong();
             // Values of 128 and above have no sbyte form.
-            if (ulat <= 127)
+            if (val <= 127)
             {
-                return ((sbyte)ulat);
+                return ((sbyte)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
@@ -23,10 +23,10 @@ namespace ru.torreren.cgate
         }
         public override byte asByte()
         {
-            ulong ulat = this.asULong();
-            if (ulat <= 255)
+            ulong val = this.asULong();
+            if (val <= 255)
             {
-                return ((byte)ulat);
+                return ((byte)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in byte".Replace("{0}", _fielddesc.Name));
@@ -34,10 +34,10 @@ namespace ru.torreren.cgate
         }
         public override short asShort()
         {
-            ulong ulat = this.asULong();
-            if (ulat <= 32767)
+            ulong val = this.asULong();
+            if (val <= 32767)
             {
-                return ((short)ulat);
+                return ((short)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in signed short".Replace("{0}", _fielddesc.Name));
@@ -45,10 +45,10 @@ namespace ru.torreren.cgate
         }
         public override ushort asUShort()
         {
-            ulong ulat = this.asULong();
-            if (ulat <= 65535)
+            ulong val = this.asULong();
+            if (val <= 65535)
             {
-                return ((ushort)ulat);
+                return ((ushort)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in unsigned short".Replace("{0}", _fielddesc.Name));
@@ -56,11 +56,11 @@ namespace ru.torreren.cgate
         }
         public override int asInt()
         {
-            ulong ulat = this.asULong();
+            ulong val = this.asULong();
             // Values above 2147483647 have no int form.
-            if (ulat <= 2147483647)
+            if (val <= 2147483647)
             {
-                return ((int)ulat);
+                return ((int)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in signed int".Replace("{0}", _fielddesc.Name));
@@ -68,10 +68,10 @@ namespace ru.torreren.cgate
         }
         public override uint asUInt()
         {
-            ulong ulat = this.asULong();
-            if (ulat <= 4294967295)
+            ulong val = this.asULong();
+            if (val <= 4294967295)
             {
-                return ((uint)ulat);
+                return ((uint)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in unsigned int".Replace("{0}", _fielddesc.Name));
@@ -79,11 +79,11 @@ namespace ru.torreren.cgate
         }
         public override long asLong()
         {
-            ulong ulat = this.asULong();
+            ulong val = this.asULong();
             // Values of 2^63 and above have no long form and raise OverFlow.
-            if (ulat <= 9223372036854775807)
+            if (val <= 9223372036854775807)
             {
-                return ((long)ulat);
+                return ((long)val);
             }
             else {
                 throw new CGateException(ErrorCode.OverFlow, "Field \"{0}\" can\'t be represented in signed long".Replace("{0}", _fielddesc.Name));
@@ -160,12 +160,11 @@ namespace ru.torreren.cgate
             // Negative values fall through to the OverFlow throw at the end of the method.
             if (0 <= val)
             {
-                ulong ulat = ((ulong)val);
-                if (ulat <= (ulong.MaxValue))
+                if (((ulong)val) <= (ulong.MaxValue))
                 {
                     unsafe
                     {
-                        *(long*)(this._parent.memoryStream.PositionPointer) = ((long)ulat);
+                        *(long*)(this._parent.memoryStream.PositionPointer) = val;
                     }
                     // Returning here skips the throw that follows.
                     return;
@@ -187,12 +186,11 @@ namespace ru.torreren.cgate
             // Negative values reach the throw below.
             if (0 <= val)
             {
-                ulong ulat = ((ulong)val);
-                if (ulat <= (ulong.MaxValue))
+                if (((ulong)val) <= (ulong.MaxValue))
                 {
                     unsafe
                     {
-                        *(long*)(this._parent.memoryStream.PositionPointer) = ((long)ulat);
+                        *(long*)(this._parent.memoryStream.PositionPointer) = val;
                     }
                     return;
                 }
@@ -213,12 +211,11 @@ namespace ru.torreren.cgate
             // Negative values reach the throw below.
             if (0 <= val)
             {
-                ulong ulat = ((ulong)val);
-                if (ulat <= (ulong.MaxValue))
+                if (((ulong)val) <= (ulong.MaxValue))
                 {
                     unsafe
                     {
-                        *(long*)(this._parent.memoryStream.PositionPointer) = ((long)ulat);
+                        *(long*)(this._parent.memoryStream.PositionPointer) = val;
                     }
                     return;
                 }
