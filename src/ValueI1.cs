@@ -25,7 +25,7 @@ namespace ru.torreren.cgate
             sbyte val = this.asSByte();
             // Casting to byte maps the negative values onto 128..255, so one upper bound rejects
             // them. For example, -1 becomes 255 and fails, while 100 stays 100 and passes.
-            if (((byte)val) <= 127)
+            if (((byte)val) <= sbyte.MaxValue)
             {
                 return ((byte)val);
             }
@@ -39,7 +39,7 @@ namespace ru.torreren.cgate
             int num = ((int)val);
             // Any value outside the accepted range raises OverFlow naming the field, and the
             // buffer is left untouched.
-            if (-128 <= num & val <= 127)
+            if (sbyte.MinValue <= num & val <= sbyte.MaxValue)
             {
                 unsafe
                 {
@@ -89,7 +89,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // An unsigned source can only overflow upward, so only the upper bound is tested.
-            if (val <= 127)
+            if (val <= sbyte.MaxValue)
             {
                 unsafe
                 {
@@ -121,7 +121,7 @@ namespace ru.torreren.cgate
         public override void set(ushort val)
         {
             this.setupPosition();
-            if (-128 <= val & val <= 127)
+            if (sbyte.MinValue <= val & val <= sbyte.MaxValue)
             {
                 unsafe
                 {
@@ -153,7 +153,7 @@ namespace ru.torreren.cgate
         public override void set(byte val)
         {
             this.setupPosition();
-            if (-128 <= val & val <= 127)
+            if (sbyte.MinValue <= val & val <= sbyte.MaxValue)
             {
                 unsafe
                 {

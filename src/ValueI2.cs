@@ -28,7 +28,7 @@ namespace ru.torreren.cgate
             short val = this.asShort();
             // Negative values become 32768..65535 under the ushort cast, so the test against 255
             // rejects them along with 256 and above.
-            if (((ushort)val) <= 255)
+            if (((ushort)val) <= byte.MaxValue)
             {
                 return ((byte)val);
             }
@@ -48,7 +48,7 @@ namespace ru.torreren.cgate
         {
             short val = this.asShort();
             // Only negative values can fail, and they raise OverFlow.
-            if (0 <= val & val <= 65535)
+            if (0 <= val & val <= ushort.MaxValue)
             {
                 return ((ushort)val);
             }
@@ -59,7 +59,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (-32768 <= val & val <= 32767)
+            if (short.MinValue <= val & val <= short.MaxValue)
             {
                 unsafe
                 {
@@ -108,7 +108,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // An unsigned source only needs the upper bound, 32767.
-            if (val <= 32767)
+            if (val <= short.MaxValue)
             {
                 unsafe
                 {
@@ -140,7 +140,7 @@ namespace ru.torreren.cgate
         public override void set(ushort val)
         {
             this.setupPosition();
-            if (-32768 <= val & val <= 32767)
+            if (short.MinValue <= val & val <= short.MaxValue)
             {
                 unsafe
                 {

@@ -26,7 +26,7 @@ namespace ru.torreren.cgate
         {
             int i = this.asInt();
             // A negative int cast to uint is above 2^31, so it fails the test against 255.
-            if (((uint)i) <= 255)
+            if (((uint)i) <= byte.MaxValue)
             {
                 return ((byte)i);
             }
@@ -51,7 +51,7 @@ namespace ru.torreren.cgate
         {
             int val = this.asInt();
             // Negative values become 2147483648 or more under the cast and are rejected.
-            if (((uint)val) <= 65535)
+            if (((uint)val) <= ushort.MaxValue)
             {
                 return ((ushort)val);
             }
@@ -82,7 +82,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (-2147483648 <= val & val <= 2147483647)
+            if (int.MinValue <= val & val <= int.MaxValue)
             {
                 unsafe
                 {
@@ -98,7 +98,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // An unsigned source only needs the upper bound, int.MaxValue.
-            if (val <= 2147483647)
+            if (val <= int.MaxValue)
             {
                 unsafe
                 {
@@ -131,7 +131,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // An unsigned source only needs the upper bound, int.MaxValue.
-            if (val <= 2147483647)
+            if (val <= int.MaxValue)
             {
                 unsafe
                 {

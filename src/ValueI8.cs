@@ -26,7 +26,7 @@ namespace ru.torreren.cgate
         {
             long i = this.asLong();
             // A negative long cast to ulong exceeds 255 and is rejected.
-            if (((ulong)i) <= 255)
+            if (((ulong)i) <= byte.MaxValue)
             {
                 return ((byte)i);
             }
@@ -50,7 +50,7 @@ namespace ru.torreren.cgate
         public override ushort asUShort()
         {
             long i = this.asLong();
-            if (((ulong)i) <= 65535)
+            if (((ulong)i) <= ushort.MaxValue)
             {
                 return ((ushort)i);
             }
@@ -75,7 +75,7 @@ namespace ru.torreren.cgate
         {
             long i = this.asLong();
             // Negative values and values of 2^32 and above both fail this one unsigned comparison.
-            if (((ulong)i) <= 4294967295)
+            if (((ulong)i) <= uint.MaxValue)
             {
                 return ((uint)i);
             }
@@ -127,7 +127,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if (val <= 9223372036854775807)
+            if (val <= long.MaxValue)
             {
                 unsafe
                 {

@@ -21,7 +21,7 @@ namespace ru.torreren.cgate
         {
             byte val = this.asByte();
             // Values 128..255 have no sbyte form and raise OverFlow.
-            if (val <= 127.0D)
+            if (val <= sbyte.MaxValue)
             {
                 return ((sbyte)val);
             }
@@ -35,7 +35,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // The write goes through an sbyte pointer, but only the bits matter, so 200 is stored
             // as 0xC8 and reads back as 200 through asByte.
-            if (0 <= val & val <= 255)
+            if (0 <= val & val <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -50,7 +50,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if (val <= 255)
+            if (val <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -67,7 +67,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // Casting a negative long to ulong makes it huge, so one test rejects both negatives
             // and values above 255. For example, -1 becomes 18446744073709551615.
-            if (((ulong)val) <= 255)
+            if (((ulong)val) <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -82,7 +82,7 @@ namespace ru.torreren.cgate
         public override void set(uint val)
         {
             this.setupPosition();
-            if (val <= 255)
+            if (val <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -99,7 +99,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // This uses the same single-comparison trick through uint: -5 becomes 4294967291 and
             // is rejected.
-            if (((uint)val) <= 255)
+            if (((uint)val) <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -114,7 +114,7 @@ namespace ru.torreren.cgate
         public override void set(ushort val)
         {
             this.setupPosition();
-            if (val <= 255)
+            if (val <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -130,7 +130,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // A negative short cast to ushort lands in 32768..65535, above 255, so it is rejected.
-            if (((ushort)val) <= 255)
+            if (((ushort)val) <= byte.MaxValue)
             {
                 unsafe
                 {
@@ -158,7 +158,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // Only the lower bound can fail for an sbyte source, so negative values raise
             // OverFlow.
-            if (0 <= val & val <= 255)
+            if (0 <= val & val <= byte.MaxValue)
             {
                 unsafe
                 {

@@ -13,7 +13,7 @@ namespace ru.torreren.cgate
         {
             ushort val = this.asUShort();
             // Values of 128 and above have no sbyte form.
-            if (val <= 127)
+            if (val <= sbyte.MaxValue)
             {
                 return ((sbyte)val);
             }
@@ -24,7 +24,7 @@ namespace ru.torreren.cgate
         public override byte asByte()
         {
             ushort val = this.asUShort();
-            if (val <= 255)
+            if (val <= byte.MaxValue)
             {
                 return ((byte)val);
             }
@@ -36,7 +36,7 @@ namespace ru.torreren.cgate
         {
             ushort val = this.asUShort();
             // Values 32768..65535 have no short form and raise OverFlow.
-            if (val <= 32767)
+            if (val <= short.MaxValue)
             {
                 return ((short)val);
             }
@@ -55,7 +55,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (0 <= val & val <= 65535)
+            if (0 <= val & val <= ushort.MaxValue)
             {
                 // Masking keeps the low 16 bits. 40000 is stored as the short bit pattern of
                 // -25536 and reads back as 40000 through asUShort.
@@ -72,7 +72,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if (val <= 65535)
+            if (val <= ushort.MaxValue)
             {
                 unsafe
                 {
@@ -89,7 +89,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // A negative long cast to ulong becomes huge, so the single bound rejects both
             // negatives and values above 65535.
-            if (((ulong)val) <= 65535)
+            if (((ulong)val) <= ushort.MaxValue)
             {
                 unsafe
                 {
@@ -104,7 +104,7 @@ namespace ru.torreren.cgate
         public override void set(uint val)
         {
             this.setupPosition();
-            if (val <= 65535)
+            if (val <= ushort.MaxValue)
             {
                 unsafe
                 {
@@ -120,7 +120,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // This is the same trick through uint: -1 becomes 4294967295 and is rejected.
-            if (((uint)val) <= 65535)
+            if (((uint)val) <= ushort.MaxValue)
             {
                 unsafe
                 {
@@ -147,7 +147,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // Only negative values can fail.
-            if (0 <= val & val <= 65535)
+            if (0 <= val & val <= ushort.MaxValue)
             {
                 unsafe
                 {
@@ -174,7 +174,7 @@ namespace ru.torreren.cgate
         {
             this.setupPosition();
             // Only negative values can fail.
-            if (0 <= val & val <= 65535)
+            if (0 <= val & val <= ushort.MaxValue)
             {
                 unsafe
                 {

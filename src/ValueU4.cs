@@ -13,7 +13,7 @@ namespace ru.torreren.cgate
         {
             uint i = this.asUInt();
             // Values of 128 and above have no sbyte form.
-            if (i <= 127)
+            if (i <= sbyte.MaxValue)
             {
                 return ((sbyte)i);
             }
@@ -24,7 +24,7 @@ namespace ru.torreren.cgate
         public override byte asByte()
         {
             uint i = this.asUInt();
-            if (i <= 255)
+            if (i <= byte.MaxValue)
             {
                 return ((byte)i);
             }
@@ -35,7 +35,7 @@ namespace ru.torreren.cgate
         public override short asShort()
         {
             uint i = this.asUInt();
-            if (i <= 32767)
+            if (i <= short.MaxValue)
             {
                 return ((short)i);
             }
@@ -46,7 +46,7 @@ namespace ru.torreren.cgate
         public override ushort asUShort()
         {
             uint i = this.asUInt();
-            if (i <= 65535)
+            if (i <= ushort.MaxValue)
             {
                 return ((ushort)i);
             }
@@ -58,7 +58,7 @@ namespace ru.torreren.cgate
         {
             uint i = this.asUInt();
             // Values above 2147483647 have no int form and raise OverFlow.
-            if (i <= 2147483647)
+            if (i <= int.MaxValue)
             {
                 return ((int)i);
             }
@@ -79,7 +79,7 @@ namespace ru.torreren.cgate
         public override void set(double val)
         {
             this.setupPosition();
-            if (0 <= val & val <= 4294967295)
+            if (0 <= val & val <= uint.MaxValue)
             {
                 unsafe
                 {
@@ -94,7 +94,7 @@ namespace ru.torreren.cgate
         public override void set(ulong val)
         {
             this.setupPosition();
-            if (val <= 4294967295)
+            if (val <= uint.MaxValue)
             {
                 unsafe
                 {
@@ -111,7 +111,7 @@ namespace ru.torreren.cgate
             this.setupPosition();
             // A negative long cast to ulong is huge, so one bound rejects both negatives and
             // values of 2^32 and above.
-            if (((ulong)val) <= 4294967295)
+            if (((ulong)val) <= uint.MaxValue)
             {
                 unsafe
                 {

@@ -24,7 +24,7 @@ namespace ru.torreren.cgate
         public override byte asByte()
         {
             ulong val = this.asULong();
-            if (val <= 255)
+            if (val <= byte.MaxValue)
             {
                 return ((byte)val);
             }
@@ -46,7 +46,7 @@ namespace ru.torreren.cgate
         public override ushort asUShort()
         {
             ulong val = this.asULong();
-            if (val <= 65535)
+            if (val <= ushort.MaxValue)
             {
                 return ((ushort)val);
             }
@@ -58,7 +58,7 @@ namespace ru.torreren.cgate
         {
             ulong val = this.asULong();
             // Values above 2147483647 have no int form.
-            if (val <= 2147483647)
+            if (val <= int.MaxValue)
             {
                 return ((int)val);
             }
@@ -69,7 +69,7 @@ namespace ru.torreren.cgate
         public override uint asUInt()
         {
             ulong val = this.asULong();
-            if (val <= 4294967295)
+            if (val <= uint.MaxValue)
             {
                 return ((uint)val);
             }
@@ -81,7 +81,7 @@ namespace ru.torreren.cgate
         {
             ulong val = this.asULong();
             // Values of 2^63 and above have no long form and raise OverFlow.
-            if (val <= 9223372036854775807)
+            if (val <= long.MaxValue)
             {
                 return ((long)val);
             }
